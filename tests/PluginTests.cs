@@ -72,7 +72,7 @@ public class PluginTests : IDisposable
         }
         finally
         {
-            thrower.UnpatchAll("tests");
+            thrower.UnpatchSelf();
         }
     }
 
